@@ -74,9 +74,9 @@ namespace Vallara
 				// each top-level child is visited only once.
 				xmlFile.Skip();
 			}
+			xmlFile.Close();
             // Throws if the file had no RWF_PIECE element, because _mainStyle is still null here.
             _mainStyle.Name = BasicStyleName;
-			xmlFile.Close();
         }
         /// <summary>
         /// Every size gets quantity 1; only the size names come from the file.
@@ -163,6 +163,11 @@ namespace Vallara
 
 			while (singlePieceBranch.Read())
 			{
+				// An end tag carries no attributes, so only start tags are read.
+				if (singlePieceBranch.NodeType != XmlNodeType.Element)
+				{
+					continue;
+				}
 				if (singlePieceBranch.Name == RWFElement.RWF_PIECE_CODE.ToString())
 				{
 					pieceCode = singlePieceBranch.GetAttribute("Contents");
@@ -212,6 +217,10 @@ namespace Vallara
 			
 			while (contourBranch.Read()) 
 			{
+				if (contourBranch.NodeType != XmlNodeType.Element)
+				{
+					continue;
+				}
 				if (contourBranch.Name == RWFElement.RWF_CNT_POINTS_ID.ToString()) 
 				{
 					idList = commaBreak(contourBranch.GetAttribute("Contents"));

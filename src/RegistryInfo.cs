@@ -21,6 +21,7 @@ namespace Vallara
 					if (key != null)
 					{
 						object appPath = key.GetValue("AppPath");
+						key.Close();
 						if ((_vallaraIntPath10 = (appPath != null ? appPath.ToString() : null)) == null)
 						{
 							_vallaraIntPath10 = "";

@@ -148,8 +148,8 @@ namespace Vallara
                 {
                     xmlContent += TempLineValue + "\n";
                     // Copies lines up to and including "</STYLE>", which must stand alone on its
-                    // own line.
-                    while ((TempLineValue = styleReader.ReadLine()) != "</STYLE>")
+                    // own line; without it the end of the file counts as no header.
+                    while ((TempLineValue = styleReader.ReadLine()) != "</STYLE>" && TempLineValue != null)
                     {
                         xmlContent += TempLineValue + "\n";
                     }
@@ -160,14 +160,15 @@ namespace Vallara
             }
             if (TempLineValue == null)
             {
+                styleReader.Close();
                 MessageBox.Show("No XML header found in the Style file, please resave this file using the XML header");
                 return false;
             }
             if (fileType == 1)
             {
                 Piece currentPiece = null;
-                // Reads until a line that is exactly "@ End".
-                while ((TempLineValue = styleReader.ReadLine()) != "@ End")
+                // Reads until a line that is exactly "@ End", or to the end of the file.
+                while ((TempLineValue = styleReader.ReadLine()) != "@ End" && TempLineValue != null)
                 {
                     string breakSpecs = " ,";
                     char[] breakChars = breakSpecs.ToCharArray();
@@ -187,7 +188,7 @@ namespace Vallara
                             {
                                 // The quantity is on the line after "-P", in its fifth field.
                                 TempLineValue = styleReader.ReadLine();
-                                string[] PieceBreak = TempLineValue.Split(breakChars);
+                                string[] PieceBreak = (TempLineValue ?? "").Split(breakChars);
                                 if (PieceBreak.Length > 4) //piece = name, desc, code, ,num
                                 {
                                     currentPiece = new Piece(splitVal[2].Trim(prefixTrim), Convert.ToInt32(PieceBreak[4]) ,splitVal[3].Trim(prefixTrim), splitVal[4].Trim(prefixTrim));
@@ -208,8 +209,8 @@ namespace Vallara
 								if (currentPiece != null) 
 								{
                                     // Material names run from the fifth field up to the first
-                                    // empty field.
-                                    while (splitVal[q] != "")
+                                    // empty field or the end of the line.
+                                    while (q < splitVal.Length && splitVal[q] != "")
                                     {
                                         currentPiece.addMaterial(splitVal[q]);
                                         q++;

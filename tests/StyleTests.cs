@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.Win32;
 using Xunit;
 
@@ -19,14 +20,14 @@ namespace Vallara.Tests
 				<RWF_PIECE_ANN Contents=""Front panel""/>
 				<RWF_PIECE_MATERIAL Contents=""Cotton,Lining""/>
 				<RWF_CONTOUR CountAttr=""2"">
-					<RWF_CNT_POINTS_ID Contents=""7,9""/>
+					<RWF_CNT_POINTS_ID Contents=""7,9""></RWF_CNT_POINTS_ID>
 					<RWF_CNT_POINTS Contents=""0,0,10,5""/>
 					<RWF_CNT_POINTS_ATT Contents=""1,1""/>
 				</RWF_CONTOUR>
 			</RWF_PIECE_ITEM>
 			<RWF_PIECE_ITEM Name=""Back"" CountAttr=""1"">
 				<RWF_PIECE_LNG_QUANTITY Contents=""1:4""/>
-				<RWF_PIECE_MATERIAL Contents=""Cotton""/>
+				<RWF_PIECE_MATERIAL Contents=""Cotton""></RWF_PIECE_MATERIAL>
 				<RWF_CONTOUR CountAttr=""3"">
 					<RWF_CNT_POINTS_ID Contents=""1,2""/>
 					<RWF_CNT_POINTS Contents=""0,0,1,1""/>
@@ -103,6 +104,10 @@ binary part after the header
 			Assert.Equal("Trousers", style.Name);
 			Assert.Equal(new[] { "Leg|L1|Front leg|2|Denim,Lining", "Belt|B1|Waist belt|1|Denim" }, style.Pieces.Select(describe));
 			Assert.Equal(new[] { "36:1", "40:1" }, style.Groups(0).SizeList.Select(s => s.Name + ":" + s.Quantity));
+
+			// A header with no "</STYLE>" line is reported as missing; with no display, the message box throws.
+			string unterminated = write(".sty", "<STYLE>\n<NAME>Trousers</NAME>\n");
+			Assert.True(Task.Run(() => Record.Exception(() => new SubStyle(unterminated))).Wait(10000));
 		}
 
 		[Fact]
@@ -113,6 +118,9 @@ binary part after the header
 			Assert.Equal("Shirt", style.Name);
 			Assert.Equal(new[] { "Front|F1|Panel|2|Cotton,Lining" }, style.Pieces.Select(describe));
 			Assert.Equal("36", style.CurrentGroup.SizeName(0));
+
+			SubStyle unended = new SubStyle(write(".sty", "@ Begin\0\n-P 1 \"Front\" \"F1\" \"Panel\"\nFront,Panel,F1,,2\n-A 1 0 0 Cotton,Lining\n-P 1 \"Back\" \"B1\" \"Panel\"\n"));
+			Assert.Equal(new[] { "Front|F1|Panel|2|Cotton,Lining" }, unended.Pieces.Select(describe));
 		}
 
 		[Fact]
