@@ -212,8 +212,8 @@ namespace Vallara
         {
             List<ContourPoint> contourPoints = new List<ContourPoint>();
 			List<string> idList = null;
+			List<string> attributesList = null;
 			List<string> coordinatesList = null;
-			List<string> endPointList = null;
 			
 			while (contourBranch.Read()) 
 			{
@@ -227,25 +227,25 @@ namespace Vallara
 				}
 				else if (contourBranch.Name == RWFElement.RWF_CNT_POINTS.ToString()) 
 				{
-					endPointList = commaBreak(contourBranch.GetAttribute("Contents"));
+					coordinatesList = commaBreak(contourBranch.GetAttribute("Contents"));
 				}
 				else if (contourBranch.Name == RWFElement.RWF_CNT_POINTS_ATT.ToString())
 				{
-					coordinatesList = commaBreak(contourBranch.GetAttribute("Contents"));
+					attributesList = commaBreak(contourBranch.GetAttribute("Contents"));
 				}
 			}
-			if ((idList != null) && (endPointList != null) && (coordinatesList != null))
+			if ((idList != null) && (coordinatesList != null) && (attributesList != null))
 			{
-				if ((idList.Count == numOfPoints) && (endPointList.Count == (numOfPoints * 2)) && (coordinatesList.Count == numOfPoints)) 
+				if ((idList.Count == numOfPoints) && (coordinatesList.Count == (numOfPoints * 2)) && (attributesList.Count == numOfPoints)) 
 				{
 					for (int a = 0; a < numOfPoints; a++)
 					{
 						// Number is 1-based in file order, and every point is flagged as curve and
 						// grading.
 						ContourPoint newPoint = new ContourPoint(Convert.ToInt32(idList[a]), a+1, true,true);
-						// For numOfPoints 3, endPointList holds x0,y0,x1,y1,x2,y2, so point a
+						// For numOfPoints 3, coordinatesList holds x0,y0,x1,y1,x2,y2, so point a
 						// reads indexes 2a and 2a+1.
-						newPoint.getCoordinates(Convert.ToDouble(endPointList[a*2]), Convert.ToDouble(endPointList[a*2+1]));
+						newPoint.getCoordinates(Convert.ToDouble(coordinatesList[a*2]), Convert.ToDouble(coordinatesList[a*2+1]));
 						contourPoints.Add(newPoint);   
 					}
 				}
