@@ -5,7 +5,7 @@ namespace Vallara
 	public class Piece
 	{
 		private string _name;
-		private int _quatity;
+		private int _quantity;
 		private string _code;
         private string _desc;
 
@@ -18,7 +18,7 @@ namespace Vallara
 		public Piece (string getName, int getQuantity, string getCode, string getDesc)
 		{
 			_name = getName;
-			_quatity = getQuantity;
+			_quantity = getQuantity;
 			_code = getCode;
             _desc = getDesc;			
 		}
@@ -100,7 +100,7 @@ namespace Vallara
 		{
 			get
 			{
-				return _quatity;
+				return _quantity;
 			}
 		}
 	}

@@ -120,13 +120,13 @@ namespace Vallara
 		public string genarateGroupName()
 		{
 			string tempName = "";
-			string leedingString = "";
+			string leadingString = "";
 			foreach (SizeStyle size in sizes)
 			{
 				if (size.Selected)
 				{
-					tempName += leedingString  + size.Quantity + "X" + size.Name;
-					leedingString = "_";
+					tempName += leadingString  + size.Quantity + "X" + size.Name;
+					leadingString = "_";
 				}
 			}
 			_gName = tempName;
