@@ -19,9 +19,7 @@ namespace Vallara
 
 			if (content != "")
 			{
-				string breakSpecs = ",";
-				char[] breakChars = breakSpecs.ToCharArray();
-				string[] splitVal = content.Split(breakChars);
+				string[] splitVal = content.Split(',');
 
 				for (int a = 0; splitVal.Length > a; a++)
 				{

@@ -29,9 +29,7 @@ namespace Vallara
 
             if (materialsStr != "")
             {
-                string breakSpecs = ",";
-                char[] breakChars = breakSpecs.ToCharArray();
-                string[] splitVal = materialsStr.Split(breakChars);
+                string[] splitVal = materialsStr.Split(',');
                 for (int a = 0; splitVal.Length > a; a++)
                 {
                     if (!saveToThisList.Exists(x => x.Name == splitVal[a]))

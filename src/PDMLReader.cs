@@ -147,8 +147,7 @@ namespace Vallara
 			// A missing CountAttr gives 0, because Convert.ToInt32 returns 0 for null.
 			int quantity = Convert.ToInt32(pdmlPieceElement.GetAttribute("CountAttr"));
 
-			Piece currentPiece = readPieceSubElements(pdmlPieceElement.ReadSubtree(), pieceName, quantity);
-			return currentPiece;
+			return readPieceSubElements(pdmlPieceElement.ReadSubtree(), pieceName, quantity);
 		}
 		/// <summary>
 		/// Starts from the CountAttr quantity; an RWF_PIECE_LNG_QUANTITY child, if present,

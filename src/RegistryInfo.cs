@@ -22,10 +22,7 @@ namespace Vallara
 					{
 						object appPath = key.GetValue("AppPath");
 						key.Close();
-						if ((_vallaraIntPath10 = (appPath != null ? appPath.ToString() : null)) == null)
-						{
-							_vallaraIntPath10 = "";
-						}
+						_vallaraIntPath10 = appPath != null ? appPath.ToString() : "";
 					}
 				}
 				return _vallaraIntPath10;

@@ -170,8 +170,7 @@ namespace Vallara
                 // Reads until a line that is exactly "@ End", or to the end of the file.
                 while ((TempLineValue = styleReader.ReadLine()) != "@ End" && TempLineValue != null)
                 {
-                    string breakSpecs = " ,";
-                    char[] breakChars = breakSpecs.ToCharArray();
+                    char[] breakChars = " ,".ToCharArray();
                     // Splits on spaces and commas, so the fields are counted after both.
                     string[] splitVal = TempLineValue.Split(breakChars);
                     char[] prefixTrim = new char[] { '\"' };
@@ -261,10 +260,8 @@ namespace Vallara
 					childNodes = pieceDoc.GetElementsByTagName("MATERIAL");
 
 					//breaking strings
-					string breakSpecs = ",";
-					char[] breakChars = breakSpecs.ToCharArray();
 					// Unlike breakMaterials, empty fields here become materials named "".
-					string[] splitVal = childNodes[0].InnerText.Split(breakChars);
+					string[] splitVal = childNodes[0].InnerText.Split(',');
 
 					for (int i = 0; splitVal.Length > i; i++)
 					{
