@@ -35,12 +35,12 @@ namespace Vallara
 		public PDMLReader(string fileName) 
 		{
 			XmlReader xmlFile;
-			XmlReaderSettings indentations;
+			XmlReaderSettings settings;
 			try
 			{
-				indentations = new XmlReaderSettings();
-				indentations.IgnoreWhitespace = true; // we do not have really big styles, so performance is not an issue here
-				xmlFile = XmlReader.Create(fileName, indentations);
+				settings = new XmlReaderSettings();
+				settings.IgnoreWhitespace = true; // we do not have really big styles, so performance is not an issue here
+				xmlFile = XmlReader.Create(fileName, settings);
 			}
 			catch 
 			{

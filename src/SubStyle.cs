@@ -225,23 +225,23 @@ namespace Vallara
             else if (fileType == 2)
             {
                 styleReader.Close();
-                System.Xml.XmlDocument m_objXmlDoc = new System.Xml.XmlDocument();
+                XmlDocument headerDoc = new XmlDocument();
                 // With no resolver, external entities and DTDs are not fetched.
-                m_objXmlDoc.XmlResolver = null;
-                m_objXmlDoc.LoadXml(xmlContent);
-                System.Xml.XmlNodeList theNodeList = m_objXmlDoc.GetElementsByTagName("PIECES");
+                headerDoc.XmlResolver = null;
+                headerDoc.LoadXml(xmlContent);
+                XmlNodeList theNodeList = headerDoc.GetElementsByTagName("PIECES");
 
                 // The PIECES and SIZES counts drive the loops below, so they must not be larger
                 // than the number of PIECE and size NAME elements.
                 int numOfPieces = Convert.ToInt32(theNodeList[0].InnerText);
-                theNodeList = m_objXmlDoc.GetElementsByTagName("SIZES");
+                theNodeList = headerDoc.GetElementsByTagName("SIZES");
                 int numOfSizes = Convert.ToInt32(theNodeList[0].InnerText);
-                theNodeList = m_objXmlDoc.GetElementsByTagName("NAME");
+                theNodeList = headerDoc.GetElementsByTagName("NAME");
 
                 _styleName = theNodeList[0].InnerText;
                 //read pieces
-                theNodeList = m_objXmlDoc.GetElementsByTagName("PIECE");
-                System.Xml.XmlDocument pieceDoc = new System.Xml.XmlDocument();
+                theNodeList = headerDoc.GetElementsByTagName("PIECE");
+                XmlDocument pieceDoc = new XmlDocument();
                 for (int a = 0; a < numOfPieces; a++)
                 {
 					// Wraps each piece in its own document so that GetElementsByTagName looks only
@@ -270,8 +270,8 @@ namespace Vallara
 
                 }
                 //read sizes
-                theNodeList = m_objXmlDoc.GetElementsByTagName("SIZES_TABLE");
-                System.Xml.XmlDocument sizesDoc = new System.Xml.XmlDocument();
+                theNodeList = headerDoc.GetElementsByTagName("SIZES_TABLE");
+                XmlDocument sizesDoc = new XmlDocument();
                 sizesDoc.LoadXml("<SIZES_TABLE>" + theNodeList[0].InnerXml + "</SIZES_TABLE>");
                 theNodeList = sizesDoc.GetElementsByTagName("NAME");
 
