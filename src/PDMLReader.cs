@@ -158,7 +158,7 @@ namespace Vallara
             string pieceCode = "";
 			string pieceAnn = "";
 			string pieceMaterial = "";
-			List<ContourPoint> ContourPoints = null;
+			List<ContourPoint> contourPoints = null;
 
 			while (singlePieceBranch.Read())
 			{
@@ -189,14 +189,14 @@ namespace Vallara
                 else if (singlePieceBranch.Name == RWFElement.RWF_CONTOUR.ToString()) // PointNumber CountAttr="x"
                 {
                     int numOfPoints = Convert.ToInt32(singlePieceBranch.GetAttribute("CountAttr"));
-                    ContourPoints = readContourPoints(singlePieceBranch.ReadSubtree(), numOfPoints);
+                    contourPoints = readContourPoints(singlePieceBranch.ReadSubtree(), numOfPoints);
 				}
 			}
             Piece currentPiece = new Piece(name, quantity, pieceCode, pieceAnn);
             // When there is no contour element the piece keeps its own empty list instead of null.
-            if (ContourPoints != null) 
+            if (contourPoints != null) 
             {
-                currentPiece.ContourPoints = ContourPoints;
+                currentPiece.ContourPoints = contourPoints;
             }
 
             Material.breakMaterials(pieceMaterial, currentPiece.Materials);
